@@ -1,0 +1,13 @@
+namespace PelsaLin.NRatings.RRDomain
+{
+    public static class ExtensionMethods
+    {
+        private static System.Action<IObjectWithChangeTracker> AcceptChangesDelegate = e => e.AcceptChanges();
+
+        public static void AcceptAllChanges(this IObjectWithChangeTracker entity)
+        {
+            // Visits the graph reachable from the entity and accepts changes on each object.
+            RRModelContainerIterator.Execute(entity, AcceptChangesDelegate);
+        }
+    }
+}

@@ -1,0 +1,5 @@
+namespace PelsaLin.AppManager.Client {
+    public interface IAppManagerSettings {
+        bool CheckForUpdatesOnStartup { get; set; }
+    }
+}
