@@ -1197,7 +1197,726 @@ namespace PelsaLin.NRatings.RRDomain
         #endregion
     }
     
+    [DataContract(IsReference = true, Namespace = "http://PelsaLin.NRatings.Server.Services")]
+    [KnownType(typeof(Season))]
+    public class Series : IObjectWithChangeTracker
+    {
+        #region Primitive Properties
     
+        [DataMember]
+        public int Id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id != value)
+                {
+                    if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added)
+                    {
+                        throw new InvalidOperationException("The property 'Id' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state.");
+                    }
+                    _id = value;
+                }
+            }
+        }
+        private int _id;
+
+        #endregion
+        #region Navigation Properties
+    
+        [DataMember]
+        public TrackableCollection<Season> Seasons
+        {
+            get
+            {
+                if (_seasons == null)
+                {
+                    _seasons = new TrackableCollection<Season>();
+                    _seasons.CollectionChanged += FixupSeasons;
+                }
+                return _seasons;
+            }
+            set
+            {
+                if (!ReferenceEquals(_seasons, value))
+                {
+                    if (ChangeTracker.ChangeTrackingEnabled)
+                    {
+                        throw new InvalidOperationException("Cannot set the FixupChangeTrackingCollection when ChangeTracking is enabled");
+                    }
+    
+                    if (_seasons != null)
+                    {
+                        _seasons.CollectionChanged -= FixupSeasons;
+                    }
+                    _seasons = value;
+                    if (_seasons != null)
+                    {
+                        _seasons.CollectionChanged += FixupSeasons;
+                    }
+                }
+            }
+        }
+        private TrackableCollection<Season> _seasons;
+
+        #endregion
+        #region ChangeTracking
+    
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get
+            {
+                if (_changeTracker == null)
+                {
+                    _changeTracker = new ObjectChangeTracker();
+                    _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+                }
+                return _changeTracker;
+            }
+            set
+            {
+                if(_changeTracker != null)
+                {
+                    _changeTracker.ObjectStateChanging -= HandleObjectStateChanging;
+                }
+                _changeTracker = value;
+                if(_changeTracker != null)
+                {
+                    _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+                }
+            }
+        }
+
+        private ObjectChangeTracker _changeTracker;
+    
+        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e)
+        {
+            if (e.NewState == ObjectState.Deleted)
+            {
+                ClearNavigationProperties();
+            }
+        }
+
+        #endregion
+        #region Association Fixup
+    
+        protected bool IsDeserializing { get; private set; }
+    
+        [OnDeserializing]
+        public void OnDeserializingMethod(StreamingContext context)
+        {
+            IsDeserializing = true;
+        }
+    
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context)
+        {
+            IsDeserializing = false;
+            ChangeTracker.ChangeTrackingEnabled = true;
+        }
+    
+        protected virtual void ClearNavigationProperties()
+        {
+            Seasons.Clear();
+        }
+    
+        private void FixupSeasons(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (IsDeserializing)
+            {
+                return;
+            }
+    
+            if (e.NewItems != null)
+            {
+                foreach (Season item in e.NewItems)
+                {
+                    item.Series = this;
+                    if (ChangeTracker.ChangeTrackingEnabled)
+                    {
+                        if (!item.ChangeTracker.ChangeTrackingEnabled)
+                        {
+                            item.StartTracking();
+                        }
+                        ChangeTracker.RecordAdditionToCollectionProperties("Seasons", item);
+                    }
+                }
+            }
+    
+            if (e.OldItems != null)
+            {
+                foreach (Season item in e.OldItems)
+                {
+                    if (ReferenceEquals(item.Series, this))
+                    {
+                        item.Series = null;
+                    }
+                    if (ChangeTracker.ChangeTrackingEnabled)
+                    {
+                        ChangeTracker.RecordRemovalFromCollectionProperties("Seasons", item);
+                    }
+                }
+            }
+        }
+        #endregion
+    }
+    
+    [DataContract(IsReference = true, Namespace = "http://PelsaLin.NRatings.Server.Services")]
+    [KnownType(typeof(Race))]
+    public class LoopData : IObjectWithChangeTracker
+    {
+        #region Primitive Properties
+    
+        [DataMember]
+        public int Id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id != value)
+                {
+                    if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added)
+                    {
+                        throw new InvalidOperationException("The property 'Id' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state.");
+                    }
+                    _id = value;
+                }
+            }
+        }
+        private int _id;
+
+        #endregion
+        #region Navigation Properties
+    
+        [DataMember]
+        public Race Race
+        {
+            get { return _race; }
+            set
+            {
+                if (!ReferenceEquals(_race, value))
+                {
+                    var previousValue = _race;
+                    _race = value;
+                    FixupRace(previousValue);
+                }
+            }
+        }
+        private Race _race;
+
+        #endregion
+        #region ChangeTracking
+    
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get
+            {
+                if (_changeTracker == null)
+                {
+                    _changeTracker = new ObjectChangeTracker();
+                    _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+                }
+                return _changeTracker;
+            }
+            set
+            {
+                if(_changeTracker != null)
+                {
+                    _changeTracker.ObjectStateChanging -= HandleObjectStateChanging;
+                }
+                _changeTracker = value;
+                if(_changeTracker != null)
+                {
+                    _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+                }
+            }
+        }
+
+        private ObjectChangeTracker _changeTracker;
+    
+        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e)
+        {
+            if (e.NewState == ObjectState.Deleted)
+            {
+                ClearNavigationProperties();
+            }
+        }
+
+        #endregion
+        #region Association Fixup
+    
+        protected bool IsDeserializing { get; private set; }
+    
+        [OnDeserializing]
+        public void OnDeserializingMethod(StreamingContext context)
+        {
+            IsDeserializing = true;
+        }
+    
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context)
+        {
+            IsDeserializing = false;
+            ChangeTracker.ChangeTrackingEnabled = true;
+        }
+    
+        protected virtual void ClearNavigationProperties()
+        {
+            Race = null;
+        }
+    
+        private void FixupRace(Race previousValue)
+        {
+            if (IsDeserializing)
+            {
+                return;
+            }
+    
+            if (previousValue != null && previousValue.LoopDatas.Contains(this))
+            {
+                previousValue.LoopDatas.Remove(this);
+            }
+    
+            if (Race != null && !Race.LoopDatas.Contains(this))
+            {
+                Race.LoopDatas.Add(this);
+            }
+    
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Race")
+                    && ChangeTracker.OriginalValues["Race"] == Race)
+                {
+                    ChangeTracker.OriginalValues.Remove("Race");
+                }
+                else
+                {
+                    ChangeTracker.RecordOriginalValue("Race", previousValue);
+                }
+                if (Race != null && !Race.ChangeTracker.ChangeTrackingEnabled)
+                {
+                    Race.StartTracking();
+                }
+            }
+        }
+        #endregion
+    }
+    
+    [DataContract(IsReference = true, Namespace = "http://PelsaLin.NRatings.Server.Services")]
+    [KnownType(typeof(Race))]
+    public class PitStopData : IObjectWithChangeTracker
+    {
+        #region Primitive Properties
+    
+        [DataMember]
+        public int Id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id != value)
+                {
+                    if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added)
+                    {
+                        throw new InvalidOperationException("The property 'Id' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state.");
+                    }
+                    _id = value;
+                }
+            }
+        }
+        private int _id;
+
+        #endregion
+        #region Navigation Properties
+    
+        [DataMember]
+        public Race Race
+        {
+            get { return _race; }
+            set
+            {
+                if (!ReferenceEquals(_race, value))
+                {
+                    var previousValue = _race;
+                    _race = value;
+                    FixupRace(previousValue);
+                }
+            }
+        }
+        private Race _race;
+
+        #endregion
+        #region ChangeTracking
+    
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get
+            {
+                if (_changeTracker == null)
+                {
+                    _changeTracker = new ObjectChangeTracker();
+                    _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+                }
+                return _changeTracker;
+            }
+            set
+            {
+                if(_changeTracker != null)
+                {
+                    _changeTracker.ObjectStateChanging -= HandleObjectStateChanging;
+                }
+                _changeTracker = value;
+                if(_changeTracker != null)
+                {
+                    _changeTracker.ObjectStateChanging += HandleObjectStateChanging;
+                }
+            }
+        }
+
+        private ObjectChangeTracker _changeTracker;
+    
+        private void HandleObjectStateChanging(object sender, ObjectStateChangingEventArgs e)
+        {
+            if (e.NewState == ObjectState.Deleted)
+            {
+                ClearNavigationProperties();
+            }
+        }
+
+        #endregion
+        #region Association Fixup
+    
+        protected bool IsDeserializing { get; private set; }
+    
+        [OnDeserializing]
+        public void OnDeserializingMethod(StreamingContext context)
+        {
+            IsDeserializing = true;
+        }
+    
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context)
+        {
+            IsDeserializing = false;
+            ChangeTracker.ChangeTrackingEnabled = true;
+        }
+    
+        protected virtual void ClearNavigationProperties()
+        {
+            Race = null;
+        }
+    
+        private void FixupRace(Race previousValue)
+        {
+            if (IsDeserializing)
+            {
+                return;
+            }
+    
+            if (previousValue != null && previousValue.PitStopDatas.Contains(this))
+            {
+                previousValue.PitStopDatas.Remove(this);
+            }
+    
+            if (Race != null && !Race.PitStopDatas.Contains(this))
+            {
+                Race.PitStopDatas.Add(this);
+            }
+    
+            if (ChangeTracker.ChangeTrackingEnabled)
+            {
+                if (ChangeTracker.OriginalValues.ContainsKey("Race")
+                    && ChangeTracker.OriginalValues["Race"] == Race)
+                {
+                    ChangeTracker.OriginalValues.Remove("Race");
+                }
+                else
+                {
+                    ChangeTracker.RecordOriginalValue("Race", previousValue);
+                }
+                if (Race != null && !Race.ChangeTracker.ChangeTrackingEnabled)
+                {
+                    Race.StartTracking();
+                }
+            }
+        }
+        #endregion
+    }
+    
+    [DataContract(IsReference = true, Namespace = "http://PelsaLin.NRatings.Server.Services")]
+    public class Track : IObjectWithChangeTracker
+    {
+        #region Primitive Properties
+    
+        [DataMember]
+        public int Id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id != value)
+                {
+                    if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added)
+                    {
+                        throw new InvalidOperationException("The property 'Id' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state.");
+                    }
+                    _id = value;
+                }
+            }
+        }
+        private int _id;
+
+        #endregion
+        #region ChangeTracking
+    
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get
+            {
+                if (_changeTracker == null)
+                {
+                    _changeTracker = new ObjectChangeTracker();
+                }
+                return _changeTracker;
+            }
+            set
+            {
+                _changeTracker = value;
+            }
+        }
+
+        private ObjectChangeTracker _changeTracker;
+    
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context)
+        {
+            ChangeTracker.ChangeTrackingEnabled = true;
+        }
+
+        #endregion
+    }
+    
+    [DataContract(IsReference = true, Namespace = "http://PelsaLin.NRatings.Server.Services")]
+    public class TrackType : IObjectWithChangeTracker
+    {
+        #region Primitive Properties
+    
+        [DataMember]
+        public string Id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id != value)
+                {
+                    if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added)
+                    {
+                        throw new InvalidOperationException("The property 'Id' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state.");
+                    }
+                    _id = value;
+                }
+            }
+        }
+        private string _id;
+
+        #endregion
+        #region ChangeTracking
+    
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get
+            {
+                if (_changeTracker == null)
+                {
+                    _changeTracker = new ObjectChangeTracker();
+                }
+                return _changeTracker;
+            }
+            set
+            {
+                _changeTracker = value;
+            }
+        }
+
+        private ObjectChangeTracker _changeTracker;
+    
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context)
+        {
+            ChangeTracker.ChangeTrackingEnabled = true;
+        }
+
+        #endregion
+    }
+    
+    [DataContract(IsReference = true, Namespace = "http://PelsaLin.NRatings.Server.Services")]
+    public class Car : IObjectWithChangeTracker
+    {
+        #region Primitive Properties
+    
+        [DataMember]
+        public int Id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id != value)
+                {
+                    if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added)
+                    {
+                        throw new InvalidOperationException("The property 'Id' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state.");
+                    }
+                    _id = value;
+                }
+            }
+        }
+        private int _id;
+
+        #endregion
+        #region ChangeTracking
+    
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get
+            {
+                if (_changeTracker == null)
+                {
+                    _changeTracker = new ObjectChangeTracker();
+                }
+                return _changeTracker;
+            }
+            set
+            {
+                _changeTracker = value;
+            }
+        }
+
+        private ObjectChangeTracker _changeTracker;
+    
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context)
+        {
+            ChangeTracker.ChangeTrackingEnabled = true;
+        }
+
+        #endregion
+    }
+    
+    [DataContract(IsReference = true, Namespace = "http://PelsaLin.NRatings.Server.Services")]
+    public class Driver : IObjectWithChangeTracker
+    {
+        #region Primitive Properties
+    
+        [DataMember]
+        public int Id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id != value)
+                {
+                    if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added)
+                    {
+                        throw new InvalidOperationException("The property 'Id' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state.");
+                    }
+                    _id = value;
+                }
+            }
+        }
+        private int _id;
+
+        #endregion
+        #region ChangeTracking
+    
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get
+            {
+                if (_changeTracker == null)
+                {
+                    _changeTracker = new ObjectChangeTracker();
+                }
+                return _changeTracker;
+            }
+            set
+            {
+                _changeTracker = value;
+            }
+        }
+
+        private ObjectChangeTracker _changeTracker;
+    
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context)
+        {
+            ChangeTracker.ChangeTrackingEnabled = true;
+        }
+
+        #endregion
+    }
+    
+    [DataContract(IsReference = true, Namespace = "http://PelsaLin.NRatings.Server.Services")]
+    public class RaceState : IObjectWithChangeTracker
+    {
+        #region Primitive Properties
+    
+        [DataMember]
+        public int Id
+        {
+            get { return _id; }
+            set
+            {
+                if (_id != value)
+                {
+                    if (ChangeTracker.ChangeTrackingEnabled && ChangeTracker.State != ObjectState.Added)
+                    {
+                        throw new InvalidOperationException("The property 'Id' is part of the object's key and cannot be changed. Changes to key properties can only be made when the object is not being tracked or is in the Added state.");
+                    }
+                    _id = value;
+                }
+            }
+        }
+        private int _id;
+
+        #endregion
+        #region ChangeTracking
+    
+        [DataMember]
+        public ObjectChangeTracker ChangeTracker
+        {
+            get
+            {
+                if (_changeTracker == null)
+                {
+                    _changeTracker = new ObjectChangeTracker();
+                }
+                return _changeTracker;
+            }
+            set
+            {
+                _changeTracker = value;
+            }
+        }
+
+        private ObjectChangeTracker _changeTracker;
+    
+        [OnDeserialized]
+        public void OnDeserializedMethod(StreamingContext context)
+        {
+            ChangeTracker.ChangeTrackingEnabled = true;
+        }
+
+        #endregion
+    }
+    
+
 
     #endregion
     

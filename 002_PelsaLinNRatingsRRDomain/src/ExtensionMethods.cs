@@ -9,5 +9,15 @@ namespace PelsaLin.NRatings.RRDomain
             // Visits the graph reachable from the entity and accepts changes on each object.
             RRModelContainerIterator.Execute(entity, AcceptChangesDelegate);
         }
+
+        public static void AcceptChanges(this IObjectWithChangeTracker trackingItem)
+        {
+            trackingItem.ChangeTracker.AcceptChanges();
+        }
+
+        public static void StartTracking(this IObjectWithChangeTracker trackingItem)
+        {
+            trackingItem.ChangeTracker.ChangeTrackingEnabled = true;
+        }
     }
 }

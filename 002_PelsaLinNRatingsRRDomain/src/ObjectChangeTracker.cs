@@ -237,4 +237,24 @@ namespace PelsaLin.NRatings.RRDomain
             : base()
         { }
     }
+
+    [CollectionDataContract(ItemName = "OriginalValue", KeyName = "Name", ValueName = "Value")]
+    public class OriginalValuesDictionary : Dictionary<string, object>
+    {
+    }
+
+    [CollectionDataContract(ItemName = "ExtendedProperty", KeyName = "Name", ValueName = "Value")]
+    public class ExtendedPropertiesDictionary : Dictionary<string, object>
+    {
+    }
+
+    [CollectionDataContract(ItemName = "AddedObjectsForProperty", KeyName = "CollectionPropertyName", ValueName = "AddedObjects")]
+    public class ObjectsAddedToCollectionProperties : Dictionary<string, ObjectList>
+    {
+    }
+
+    [CollectionDataContract(ItemName = "DeletedObjectsForProperty", KeyName = "CollectionPropertyName", ValueName = "DeletedObjects")]
+    public class ObjectsRemovedFromCollectionProperties : Dictionary<string, ObjectList>
+    {
+    }
 }
