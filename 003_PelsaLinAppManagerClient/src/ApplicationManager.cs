@@ -13,12 +13,15 @@ namespace PelsaLin.AppManager.Client {
         public event EventHandler<EventArgs<ValidatedResult<ReleasesInfo>>> NewReleaseCheckFinished;
 
         public void GetReleasesInfo(String strGUID, String currentVersion) {
+            AppManagerServiceClient appManClient = null;
             try {
-                AppManagerServiceClient appManClient = new AppManagerServiceClient(WCFConfig.GetBasicHTTPBinding(),
-                                                                                   WCFConfig.GetRemoteAddress());
+                appManClient = new AppManagerServiceClient(WCFConfig.GetBasicHTTPBinding(),
+                                                           WCFConfig.GetRemoteAddress());
                 appManClient.GetNewReleasesCompleted += appManClient_GetNewReleasesCompleted;
                 appManClient.GetNewReleasesAsync(new Guid(strGUID), currentVersion);
             } catch (Exception ex) {
+                if (appManClient != null)
+                    appManClient.Abort();
                 ValidatedResult<ReleasesInfo> result = new ValidatedResult<ReleasesInfo>();
                 result.Exception = ex;
                 OnCheckingFinished(result);
@@ -26,11 +29,14 @@ namespace PelsaLin.AppManager.Client {
         }
 
         private void appManClient_GetNewReleasesCompleted(object sender, GetNewReleasesCompletedEventArgs e) {
+            AppManagerServiceClient appManClient = (AppManagerServiceClient)sender;
             ValidatedResult<ReleasesInfo> result = new ValidatedResult<ReleasesInfo>();
-            if (e.Error != null)
+            if (e.Error != null) {
+                appManClient.Abort();
                 result.Exception = e.Error;
-            else {
+            } else {
                 try {
+                    appManClient.Close();
                     List<Release> releases = e.Result;
                     if (releases != null && releases.Count > 0) {
                         ReleasesInfo info = new ReleasesInfo();
@@ -62,6 +68,7 @@ namespace PelsaLin.AppManager.Client {
                         result.ReturnObject = info;
                     }
                 } catch (Exception ex) {
+                    appManClient.Abort();
                     result.Exception = ex;
                 }
             }
