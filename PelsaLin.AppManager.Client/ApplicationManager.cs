@@ -54,9 +54,7 @@ namespace PelsaLin.AppManager.Client {
                             changeLog += "v" + release.Version + "   (" + release.VersionDate.ToShortDateString() +
                                          ", " + release.ReleaseType.Name + ")\n";
 
-                            IOrderedEnumerable<ReleaseChangeLog> orderedLogs = release.ReleaseChanges.OrderBy(cl => cl.Sequence);
-                            List<ReleaseChangeLog> logs = orderedLogs.ToList();
-                            foreach (ReleaseChangeLog log in logs)
+                            foreach (ReleaseChangeLog log in release.ReleaseChanges.OrderBy(cl => cl.Sequence))
                                 changeLog += "- " + log.LogText + "\n";
 
                             changeLog += "\n";

@@ -34,8 +34,7 @@ namespace PelsaLin.AppManager.Client {
         }
 
         public static EndpointAddress GetRemoteAddress() {
-            EndpointAddress remoteAddress = new EndpointAddress(Settings.Default.AppManagerServiceURL);
-            return remoteAddress;
+            return new EndpointAddress(Settings.Default.AppManagerServiceURL);
         }
     }
 }

@@ -138,7 +138,7 @@ namespace PelsaLin.NRatings.RRDomain
                     if (!IsDeserializing)
                     {
                         // Clearing TrackType here calls FixupTrackType with skipKeys false, which
-                        // sets TrackTypeId to null. Line 138 then puts the new value back, so the
+                        // sets TrackTypeId to null. The setter then puts the new value back, so the
                         // order of these two steps matters.
                         if (TrackType != null && TrackType.Id != value)
                         {
@@ -164,7 +164,7 @@ namespace PelsaLin.NRatings.RRDomain
                     if (!IsDeserializing)
                     {
                         // The same sequence applies here as for TrackTypeId. FixupNR2003TrackType
-                        // first nulls the key, then line 161 writes the new value.
+                        // first nulls the key, then the setter writes the new value.
                         if (NR2003TrackType != null && NR2003TrackType.Id != value)
                         {
                             NR2003TrackType = null;
@@ -1191,8 +1191,7 @@ namespace PelsaLin.NRatings.RRDomain
         /// </summary>
         public int CompareTo(Season other)
         {
-            var result = this.Name.CompareTo(other.Name);
-            return result;
+            return this.Name.CompareTo(other.Name);
         }
         #endregion
     }

@@ -140,7 +140,7 @@ namespace PelsaLin.AppManager.Client.GUI {
             this.ShowInTaskbar = false;
             this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-            this.Load += new System.EventHandler(this.frmAppManager_Load);
+            this.Load += new System.EventHandler(this.frmNewVersion_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
         }

@@ -22,7 +22,7 @@ namespace PelsaLin.AppManager.Client.GUI {
             txtChangeLog.Text = changeLog;
         }
 
-        private void frmAppManager_Load(object sender, EventArgs e) {
+        private void frmNewVersion_Load(object sender, EventArgs e) {
             SystemSounds.Beep.Play();
         }
 
